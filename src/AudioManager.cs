@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AudioManager : MonoSingleton<AudioManager> {
+  public AudioSource PoolAudio;
+
+  public void PlaySoundOneShot()
+  {
+  }
+}
