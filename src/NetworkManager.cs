@@ -7,7 +7,7 @@ using System.Text;
 
 public class NetworkManager : MonoSingleton<NetworkManager>
 {
-    const string serverurl = "http://203.0.113.10:80";
+    public string serverurl = "http://203.0.113.10:80";
 
     IEnumerator SendLogin(string _url, string _JsonData)
     {
