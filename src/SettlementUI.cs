@@ -25,13 +25,12 @@ public class SettlementUI : MonoBehaviour {
 		tex_Distance.text = GameManager.Instance.distance.ToString ("F2") + "M";
 		tex_Coin.text = "+" + GameManager.Instance.coinCount.ToString ();
 		newscore.gameObject.SetActive (GameManager.Instance.distance>DataManager.Instance.highScroe);
-		// Bands are checked from highest down; the first match wins, so the second "> 400" branch
-		// never runs.
+		// Bands are checked from highest down; the first match wins.
 		if (GameManager.Instance.distance > 500) {
 			tex_Say.text = "我的天你怎么办到的";
 		} else if (GameManager.Instance.distance > 400) {
 			tex_Say.text = "天哪！手机都晕了！";
-		} else if (GameManager.Instance.distance > 400) {
+		} else if (GameManager.Instance.distance > 350) {
 			tex_Say.text = "手机要飞上天啦！";
 		} else if (GameManager.Instance.distance > 300) {
 			tex_Say.text = "买辆新车，你能跑的更远";

@@ -19,3 +19,29 @@ public static class Play
 
   public static GameObject Find(string name) { return Engine.all.FirstOrDefault(g => g.name == name && g.activeInHierarchy); }
 }
+
+public static class Run
+{
+  /// <summary>Starts the wind-up at that gyro rate and waits until the run has started.</summary>
+  public static void WindUp(Game game, int gyro)
+  {
+    game.Do("click btn_Start");
+    game.Do("wait 0.5");
+    game.Do("gyro " + gyro);
+    game.Do("click btn_Rotate");
+    game.Do("wait 10.7");
+  }
+
+  /// <summary>A slow run (the toy's top speed 1) that reaches no obstacle, to its results.</summary>
+  public static string ToResults(Game game, int gyro = 2)
+  {
+    GameManager.Instance.curToy.maxSpeed = 1;
+    WindUp(game, gyro);
+    for (int i = 0; i < 100; i++)
+    {
+      var screen = game.Do("wait 1");
+      if (screen.Contains("SettlementUI")) return screen;
+    }
+    return null;
+  }
+}
