@@ -1,5 +1,3 @@
-using System.Linq;
-using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -16,8 +14,6 @@ public static class Play
     game.Do("wait 0.2");
     return game;
   }
-
-  public static GameObject Find(string name) { return Engine.all.FirstOrDefault(g => g.name == name && g.activeInHierarchy); }
 }
 
 public static class Run
