@@ -163,20 +163,21 @@ public class RunTests
   [Fact]
   public void AdDoublesTheCoinsWhenOneIsReadyAndDoesNothingWhenNone()
   {
-    var game = Play.SignIn();
-    GameManager.Instance.coinCount = 7;
-    Run.ToResults(game);
-    var screen = game.Do("click btn_Ads");
+    Func<bool, string> clickAd = ready =>
+    {
+      var game = Play.SignIn();
+      OneWaySDK.ready = ready;
+      GameManager.Instance.coinCount = 7;
+      Run.ToResults(game);
+      return game.Do("click btn_Ads");
+    };
+    var screen = clickAd(true);
     Assert.Contains("tex_Coin: +14", screen);
     Assert.Contains("[btn_Ads] off", screen);
     Assert.Contains("tex_ad: 已观看", screen);
     Assert.DoesNotContain("adobj", screen);
 
-    game = Play.SignIn();
-    OneWaySDK.ready = false;
-    GameManager.Instance.coinCount = 7;
-    Run.ToResults(game);
-    screen = game.Do("click btn_Ads");
+    screen = clickAd(false);
     Assert.Contains("tex_Coin: +7", screen);
     Assert.Contains("[btn_Ads] off", screen);
     Assert.Contains("tex_ad: 暂无广告", screen);
