@@ -55,10 +55,14 @@ public class LoginManager : MonoBehaviour
         else if (state == ResponseState.Fail)
         {
             print("fail! throwable stack = " + result["stack"] + "; error msg = " + result["msg"]);
+            loginSuccess.gameObject.SetActive(false);
+            loginFail.gameObject.SetActive(true);
         }
         else if (state == ResponseState.Cancel)
         {
             print("cancel !");
+            loginSuccess.gameObject.SetActive(false);
+            loginFail.gameObject.SetActive(true);
         }
     }
 

@@ -134,8 +134,8 @@ public class MainUI : MonoBehaviour {
     }
 
 	/// <summary>
-	/// With too little gold nothing happens; otherwise buy_bg stays shown until OnBuySccusse hides
-	/// it.
+	/// With too little gold nothing happens; otherwise buy_bg stays shown until OnBuySccusse, or a
+	/// failed buy, hides it.
 	/// </summary>
 	private void OnClickBtnBuy(){
 		if (DataManager.Instance.gold >= GameManager.Instance.curToy.gold) {

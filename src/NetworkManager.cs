@@ -102,6 +102,7 @@ public class NetworkManager : MonoSingleton<NetworkManager>
         yield return getData;
         if (getData.error != null)
         {
+            MonoSingleton<GameManager>.Instance.mainUI.buy_bg.gameObject.SetActive(false);
         }
         else
         {

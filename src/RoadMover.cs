@@ -56,9 +56,7 @@ public class RoadMover : MonoBehaviour {
 			GameManager.Instance.speed = moveSpeed;
 			GameManager.Instance.curToy.speed = moveSpeed;
 			curDis += Time.deltaTime * moveSpeed;
-			// curDis accumulates within the current unit, so distance grows by a tenth of that
-			// running total each frame.
-			GameManager.Instance.distance += curDis / 10;
+			GameManager.Instance.distance += Time.deltaTime * moveSpeed;
 			transform.Translate (Vector3.forward * Time.deltaTime * moveSpeed);
 			if (curDis >= perDis) {
 				moveCount++;

@@ -18,7 +18,7 @@ public class UIDrag : UIBehaviour,IDragHandler, IBeginDragHandler, IEndDragHandl
 	public void OnDrag(PointerEventData eventData){
 
 		if (isRotate && target != null) {
-			target.Rotate (target.transform.up, -eventData.delta.x);
+			target.Rotate (Vector3.up, -eventData.delta.x);
 		}
 	}
 	public void OnEndDrag(PointerEventData eventData){

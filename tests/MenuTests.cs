@@ -28,6 +28,14 @@ public class MenuTests
     Assert.DoesNotContain("loginFail", game.Do("click loginFail"));
     Assert.Contains("[loginFail]", game.Do("click btn_WeChat"));
     Assert.Equal("Login", Engine.scene);
+
+    var ssdk = Object.FindObjectOfType<cn.sharesdk.unity3d.ShareSDK>();
+    cn.sharesdk.unity3d.ShareSDK.NickName = "Ming";
+    ssdk.authHandler = ((id, state, type, data) => cn.sharesdk.unity3d.ShareSDK.NickName = null) + ssdk.authHandler;
+    game.Do("click loginFail");
+    screen = game.Do("click btn_WeChat");
+    Assert.Contains("[loginFail]", screen);
+    Assert.DoesNotContain("loginSuccess", screen);
   }
 
   [Fact]
@@ -73,6 +81,14 @@ public class MenuTests
     var game = Play.SignIn();
     Assert.Contains("turned (0.00, 150.00, 0.00)", game.Do("drag drag 30"));
     Assert.Contains("turned (0.00, 170.00, 0.00)", game.Do("drag drag -20"));
+
+    var toy = GameManager.Instance.curToy.transform;
+    toy.localRotation = Quaternion.Euler(30, 180, 0);
+    var up = toy.up.ToString();
+    var turned = toy.eulerAngles.ToString();
+    game.Do("drag drag 30");
+    Assert.Equal(up, toy.up.ToString());
+    Assert.NotEqual(turned, toy.eulerAngles.ToString());
   }
 
   [Fact]
@@ -115,6 +131,13 @@ public class MenuTests
     Assert.DoesNotContain("buy_bg", screen);
     Assert.Equal(50, game.Server.players[0].Gold);
     Assert.Equal(50, DataManager.Instance.gold);
+
+    game = Play.SignIn(before: Owner(200, "0"));
+    game.Server.players[0].Gold = 100;
+    game.Do("click btn_RightArr");
+    screen = game.Do("click btn_Buy");
+    Assert.Contains("[btn_Buy]", screen);
+    Assert.DoesNotContain("buy_bg", screen);
   }
 
   [Fact]

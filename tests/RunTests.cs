@@ -47,6 +47,7 @@ public class RunTests
     Assert.InRange(gm.speed, 1, 1.05f);
     Assert.Contains("tex_Speed: 1\n  tex_Dis: ", screen);
     Assert.Equal(gm.distance, float.Parse(gm.inGameUI.tex_Dis.text), 0);
+    Assert.InRange(gm.distance - gm.roadMover.transform.position.z, 0, 0.1f);
     Assert.InRange(Vector3.Distance(gm.game_Camera.transform.position, gm.curToy.transform.position), 3, 5);
     Assert.Equal(-20 * 4.34f, gm.roadMover.lastRoad.transform.localPosition.z, 2);
     Assert.Equal(1, gm.roadMover.lastRoad.stuffs.childCount);
