@@ -17,6 +17,9 @@ public class NetworkManager : MonoSingleton<NetworkManager>
         if (getData.error != null)
         {
             Debug.Log(getData.error);
+            LoginManager login = FindObjectOfType<LoginManager>();
+            login.loginSuccess.gameObject.SetActive(false);
+            login.loginFail.gameObject.SetActive(true);
         }
         else
         {
@@ -151,7 +154,7 @@ public class NetworkManager : MonoSingleton<NetworkManager>
                 if (jsondata.Count <= i) break;
                 ArrayList infoarry = (ArrayList)jsondata[i] ;
                 if (infoarry.Count != 7) break;
-                string username = infoarry[2].ToString();
+                string username = infoarry[2] as string;
                 if (username == null) username = string.Empty;
                 MonoSingleton<DataManager>.Instance.chartnames[i] = username;
 

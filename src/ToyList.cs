@@ -18,13 +18,13 @@ public class ToyList : MonoBehaviour
             }
 
         }
-        UpdateActive();
         curIndex = MonoSingleton<DataManager>.Instance.curChooseId;
 
         for (int i = 0; i < toys.Count; ++i)
         {
             toys[i].gameObject.SetActive(true);
         }
+        UpdateActive();
 
         MonoSingleton<GameManager>.Instance.SetCurToy(toys[curIndex]);
         Tweener tweener = transform.DOLocalMoveX(4 * curIndex,0.4f);
