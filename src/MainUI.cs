@@ -47,9 +47,9 @@ public class MainUI : MonoBehaviour {
 		// step.
 		DataManager.Instance.curChooseId = GameManager.Instance.curToy.Id;
 		PlayerPrefs.SetInt ("ChooseId", GameManager.Instance.curToy.Id);
-		bool adde = DataManager.Instance.curChooseId == GameManager.Instance.curToy.Id;
-		btn_Choose.gameObject.SetActive (!adde);
-		img_Choosed.gameObject.SetActive (adde);
+		bool chosen = DataManager.Instance.curChooseId == GameManager.Instance.curToy.Id;
+		btn_Choose.gameObject.SetActive (!chosen);
+		img_Choosed.gameObject.SetActive (chosen);
 		btn_Buy.gameObject.SetActive (false);
 	}
 
@@ -77,9 +77,9 @@ public class MainUI : MonoBehaviour {
 		drag.target = GameManager.Instance.curToy.transform;
 		if (DataManager.Instance.cars.Contains (GameManager.Instance.curToy.Id))
 		{
-			bool addf = DataManager.Instance.curChooseId == GameManager.Instance.curToy.Id;
-			btn_Choose.gameObject.SetActive (!addf);
-			img_Choosed.gameObject.SetActive (addf);
+			bool chosen = DataManager.Instance.curChooseId == GameManager.Instance.curToy.Id;
+			btn_Choose.gameObject.SetActive (!chosen);
+			img_Choosed.gameObject.SetActive (chosen);
 			btn_Buy.gameObject.SetActive (false);
 			return;
 		}   
@@ -150,9 +150,9 @@ public class MainUI : MonoBehaviour {
 	/// </summary>
 	public void OnBuySccusse(){
 		buy_bg.gameObject.SetActive (false);
-		bool adde = DataManager.Instance.curChooseId == GameManager.Instance.curToy.Id ;
-		btn_Choose.gameObject.SetActive (!adde);
-		img_Choosed.gameObject.SetActive (adde);
+		bool chosen = DataManager.Instance.curChooseId == GameManager.Instance.curToy.Id ;
+		btn_Choose.gameObject.SetActive (!chosen);
+		img_Choosed.gameObject.SetActive (chosen);
 		btn_Buy.gameObject.SetActive (false);
 		gold_text.text = DataManager.Instance.gold.ToString();
 	}
