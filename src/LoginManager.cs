@@ -46,7 +46,6 @@ public class LoginManager : MonoBehaviour
         if (state == ResponseState.Success)
         {
             print("get user info result :");
-            string jsonEncode = MiniJSON.jsonEncode(result);
             MonoSingleton<DataManager>.Instance.resId = result["unionid"].ToString();
             MonoSingleton<DataManager>.Instance.playerName = result["nickname"].ToString();
             MonoSingleton<DataManager>.Instance.headimgurl = result["headimgurl"].ToString();

@@ -19,15 +19,14 @@ public class RoadMover : MonoBehaviour {
 	private int moveCount;
 
 	public void AddRoad(RoadUnit _Road){
-		RoadUnit temp = _Road.GetComponent<RoadUnit> ();
-		unitQueue.Enqueue (temp);
+		unitQueue.Enqueue (_Road);
 		_Road.transform.SetParent (transform);
 		if (lastRoad != null) {
 			_Road.transform.localPosition = new Vector3 (0, 0, lastRoad.transform.localPosition.z - perDis);
 		} else {
 			_Road.transform.localPosition = new Vector3 (0, 0, 0);
 		}
-		lastRoad = temp;
+		lastRoad = _Road;
 	}
 
 	public void StartMove(){

@@ -27,7 +27,7 @@ public class ToyList : MonoBehaviour
         UpdateActive();
 
         MonoSingleton<GameManager>.Instance.SetCurToy(toys[curIndex]);
-        Tweener tweener = transform.DOLocalMoveX(4 * curIndex,0.4f);
+        transform.DOLocalMoveX(4 * curIndex,0.4f);
         MonoSingleton<GameManager>.Instance.SetCurToy(toys[MonoSingleton<DataManager>.Instance.curChooseId]);
         
     }
